@@ -44,11 +44,7 @@ namespace UnityEngine
                 Call(b, "Start");
             }
             foreach (var b in behaviours)
-            {
-                if (!Runs(b) || !b.enabled) continue;
-                if (!b.started) { b.started = true; Call(b, "Start"); }
-                Call(b, "Update");
-            }
+                if (Runs(b) && b.enabled && b.started) Call(b, "Update"); // one made active meanwhile starts next frame
 
             foreach (var g in scene.Where(g => g.activeSelf))
             {
