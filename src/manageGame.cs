@@ -82,7 +82,7 @@ public class manageGame : MonoBehaviour
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
 
-        table.transform.rotation = Quaternion.Euler(table.transform.rotation.x, you.transform.eulerAngles.y, table.transform.rotation.z); //since the score and health tables are in world space
+        table.transform.rotation = Quaternion.Euler(table.transform.eulerAngles.x, you.transform.eulerAngles.y, table.transform.eulerAngles.z); //since the score and health tables are in world space
         //this aligns it to the player so you can still view the ui
 
         if (count >= 15) //if you get enough points (15) then make the special ready and create a ready sound once. (only use ready once while count is >= 15
@@ -99,9 +99,8 @@ public class manageGame : MonoBehaviour
 
         if(OVRInput.GetDown(OVRInput.Button.One, OVRInput.Controller.Active) && power_up) //if special is ready and you press a on oculus then activate special (colors pistol)
         {
-            // This toggles rather than sets, so if power_up recharged while the special is on, the
-            // press switches it off.
-            special = !special;
+            // If power_up recharged while the special is on, it stays on and its rounds go on.
+            special = true;
             power_up = false;
             count = 0;
         }

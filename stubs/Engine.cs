@@ -12,6 +12,7 @@ namespace UnityEngine
         public static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<(MonoBehaviour target, string method, float at)> invokes = new();
         internal static readonly List<(GameObject target, float at)> destroys = new();
+        internal static readonly List<(AudioSource source, AudioClip clip)> sounds = new();
 
         static void Call(object target, string method) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
@@ -24,7 +25,7 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => b.gameObject.activeSelf && !b.destroyed;
 
-        // Runs 1/60 s: Awake, Start and Update, then movement, due Invokes, due Destroys and a scene load.
+        // Runs 1/60 s: Awake, Start and Update, the sounds of sources still active, then movement, due Invokes, due Destroys and a scene load.
         public static void Frame()
         {
             Time.deltaTime = 1f / 60f;
@@ -45,6 +46,10 @@ namespace UnityEngine
             }
             foreach (var b in behaviours)
                 if (Runs(b) && b.enabled && b.started) Call(b, "Update"); // one made active meanwhile starts next frame
+
+            foreach (var (source, clip) in sounds)
+                if (source.gameObject.activeSelf) System.Console.WriteLine("sound: " + clip.name);
+            sounds.Clear();
 
             foreach (var g in scene.Where(g => g.activeSelf))
             {

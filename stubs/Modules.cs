@@ -60,7 +60,17 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public void PlayOneShot(AudioClip clip, float volumeScale) => Console.WriteLine("sound: " + clip.name);
+        // Heard at the end of the frame's updates, and only if its object is still active then.
+        public void PlayOneShot(AudioClip clip, float volumeScale) => Engine.sounds.Add((this, clip));
+
+        // Plays from a new object at position, destroyed once the clip is over.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            var o = new GameObject("One shot audio");
+            o.transform.position = position;
+            o.AddComponent<AudioSource>().PlayOneShot(clip, volume);
+            Destroy(o, 1f);
+        }
     }
 
     public class Material : Object { }
