@@ -128,9 +128,8 @@ public class manageGame : MonoBehaviour
             source.PlayOneShot(spawned, 1f);
         }
 
-        // An exact float compare works because rounds start at 5 and the pistol lowers them by
-        // exactly 1 per special hit.
-        if(specialRounds == 0) //if special rounds are used up then turn special off and set the rounds and count to the original values.
+        // Two pistols firing the last round in one frame take the rounds below 0.
+        if(specialRounds <= 0) //if special rounds are used up then turn special off and set the rounds and count to the original values.
         {
             specialRounds = 5f;
             // Rounds only drop while the special is on, so this toggle turns it off.

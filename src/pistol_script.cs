@@ -161,7 +161,7 @@ public class pistol_script : MonoBehaviour
                 Destroy(impacatObjmanageGame, 1f); //destry the instantiated bullet after one second 
             }else
             {
-                // manageGame watches for this reaching 0 to end the special. With two pistols,
+                // manageGame watches for this reaching 0 or less to end the special. With two pistols,
                 // both draw from the same pool.
                 gameManage.specialRounds -= 1; //take away special round
                 GameObject impacatObjmanageGame = (GameObject)Instantiate(specialImpactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //instantiate special effect

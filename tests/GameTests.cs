@@ -209,6 +209,19 @@ public class GameTests
     }
 
     [Fact]
+    public void TheSpecialEndsWhenBothPistolsFireItsLastRoundTogether()
+    {
+        game.score = 5;
+        game.count = 15;
+        Run("press One", "wait 0.1", "grab left pistol_1", "grab right pistol_2");
+        game.specialRounds = 1;
+        Enemy(0, "nut", 0, 8);
+        Run("aim pistol_1 nut", "aim pistol_2 nut", "press PrimaryIndexTrigger", "press SecondaryIndexTrigger", "wait 0.1");
+        Assert.False(game.special);
+        Assert.Equal(5, game.specialRounds);
+    }
+
+    [Fact]
     public void ABombHitByTheShotAndItsBlastCountsOnce()
     {
         var bomb = Enemy(1, "bomb", 0, 6);
