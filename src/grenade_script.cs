@@ -116,7 +116,7 @@ public class grenade_script : MonoBehaviour
                 db.TakeDamage(damage);
             }
         }
-        AudioSource.PlayClipAtPoint(explosion, transform.position, 1f); //play explosion sound from its own object, the grenade is deactivated right after
+        AudioSource.PlayClipAtPoint(explosion, transform.position, 1f); //play explosion sound from a new object where it explodes, the grenade itself is deactivated right after
         Destroy(instantiateObj, 1f); //destroy instantiated explosion effect after one second
     }
 
