@@ -25,7 +25,8 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => b.gameObject.activeSelf && !b.destroyed;
 
-        // Runs 1/60 s: Awake, Start and Update, the sounds of sources still active, then movement, due Invokes, due Destroys and a scene load.
+        // Runs 1/60 s: Awake, Start and Update, the sounds of sources still active, then movement,
+        // due Invokes, due Destroys and a scene load.
         public static void Frame()
         {
             Time.deltaTime = 1f / 60f;
