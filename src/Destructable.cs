@@ -51,7 +51,7 @@ public class Destructable : MonoBehaviour
 
     void Dead()
     {
-        instantiateObj = (GameObject)Instantiate(broken_Enemy, transform.position, transform.rotation); //spawn broken enemy at enemy position
+        instantiateObj = Instantiate(broken_Enemy, transform.position, transform.rotation); //spawn broken enemy at enemy position
         Destroy(this.gameObject); //destroy unbroken enemy
         Destroy(instantiateObj, 3f); //destroy the broken enemy after three seconds
     }

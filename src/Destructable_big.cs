@@ -46,7 +46,7 @@ public class Destructable_big : MonoBehaviour
 
     void Dead()
     {
-        instantiateObj = (GameObject)Instantiate(broken_Enemy, transform.position, transform.rotation);
+        instantiateObj = Instantiate(broken_Enemy, transform.position, transform.rotation);
         Destroy(this.gameObject);
         Destroy(instantiateObj, 3f);
     }

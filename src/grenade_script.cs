@@ -99,7 +99,7 @@ public class grenade_script : MonoBehaviour
     void Explode()
     {
 
-        GameObject instantiateObj = (GameObject)Instantiate(specialImpactEffect, transform.position, transform.rotation); //instantiate the special ability explosion effect
+        GameObject instantiateObj = Instantiate(specialImpactEffect, transform.position, transform.rotation); //instantiate the special ability explosion effect
         // The radius is 7 units, wider than the pistol special blast of 5.
         Collider[] cols = Physics.OverlapSphere(transform.position, 7f); //collider identifier for objects close to the explosion
         foreach(Collider col in cols) //for all the objects that have a collider close to the explosion

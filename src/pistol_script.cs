@@ -157,14 +157,14 @@ public class pistol_script : MonoBehaviour
             if(!gameManage.special) //if special isn't activated then do normal things
             {
                 source.PlayOneShot(gunFire, 0.5f); //play gun fire
-                GameObject impacatObjmanageGame = (GameObject)Instantiate(impactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //create impact of bullet
+                GameObject impacatObjmanageGame = Instantiate(impactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //create impact of bullet
                 Destroy(impacatObjmanageGame, 1f); //destry the instantiated bullet after one second 
             }else
             {
                 // manageGame watches for this reaching 0 or less to end the special. With two pistols,
                 // both draw from the same pool.
                 gameManage.specialRounds -= 1; //take away special round
-                GameObject impacatObjmanageGame = (GameObject)Instantiate(specialImpactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //instantiate special effect
+                GameObject impacatObjmanageGame = Instantiate(specialImpactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //instantiate special effect
                 // The radius is 5 units around the hit point.
                 Collider[] cols = Physics.OverlapSphere(hit.point, 5f); //check for all objects with a collider nearby to the area OverlapSphere creates sphere and takes in vector3 and range of that sphere
                 foreach (Collider col in cols) //loop through cols

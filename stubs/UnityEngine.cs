@@ -12,15 +12,15 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var from = (GameObject)original;
+            var from = (GameObject)(Object)original;
             var copy = new GameObject(from.name + "(Clone)");
             foreach (var c in from.components.Where(c => c is not Transform))
                 copy.components.Add(c.CopyTo(copy));
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            return copy;
+            return (T)(Object)copy;
         }
 
         public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add(((GameObject)obj, Time.time + t));

@@ -29,7 +29,7 @@ public class GameTests
     // An enemy from the spawner's prefab (0 nut, 1 bomb), counted as the spawner counts it.
     GameObject Enemy(int kind, string name, float x, float z)
     {
-        var e = (GameObject)UnityEngine.Object.Instantiate(spawner.enemies[kind], new Vector3(x, 0, z), Quaternion.identity);
+        var e = UnityEngine.Object.Instantiate(spawner.enemies[kind], new Vector3(x, 0, z), Quaternion.identity);
         e.name = name;
         spawner.countEnemies += 1;
         return e;
