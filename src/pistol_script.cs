@@ -157,14 +157,14 @@ public class pistol_script : MonoBehaviour
             if(!gameManage.special) //if special isn't activated then do normal things
             {
                 source.PlayOneShot(gunFire, 0.5f); //play gun fire
-                GameObject impacatObjmanageGame = Instantiate(impactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //create impact of bullet
-                Destroy(impacatObjmanageGame, 1f); //destry the instantiated bullet after one second 
+                GameObject impactObj = Instantiate(impactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //create impact of bullet
+                Destroy(impactObj, 1f); //destry the instantiated bullet after one second 
             }else
             {
                 // manageGame watches for this reaching 0 or less to end the special. With two pistols,
                 // both draw from the same pool.
                 gameManage.specialRounds -= 1; //take away special round
-                GameObject impacatObjmanageGame = Instantiate(specialImpactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //instantiate special effect
+                GameObject impactObj = Instantiate(specialImpactEffect, hit.point, Quaternion.LookRotation(hit.normal)); //instantiate special effect
                 // The radius is 5 units around the hit point.
                 Collider[] cols = Physics.OverlapSphere(hit.point, 5f); //check for all objects with a collider nearby to the area OverlapSphere creates sphere and takes in vector3 and range of that sphere
                 foreach (Collider col in cols) //loop through cols
@@ -182,7 +182,7 @@ public class pistol_script : MonoBehaviour
                     }
                 }
                 source.PlayOneShot(explosion, 0.7f); //play explosion sound
-                Destroy(impacatObjmanageGame, 1f); //destry after one second
+                Destroy(impactObj, 1f); //destry after one second
             }
           
         }
